@@ -1,0 +1,200 @@
+using System;
+using System.ComponentModel;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using Microsoft.SharePoint;
+using Microsoft.SharePoint.WebControls;
+using System.Collections.Generic;
+using SoldaLor.ExportToExcelView.Code;
+using System.Web.UI.HtmlControls;
+
+namespace SoldaLor.ExportToExcelView
+{
+    [ToolboxItemAttribute(false)]
+    public partial class ExportToExcelView : WebPart
+    {
+
+        public override EditorPartCollection CreateEditorParts()
+        {
+            List<EditorPart> editors = new List<EditorPart>();
+            WPEdit sampleEditorPart = new WPEdit();
+
+            sampleEditorPart.ID = ID + "_sampleEditorPart";
+            sampleEditorPart.Title = "انتخاب ستون های خواسته شده";
+            editors.Add(sampleEditorPart);
+
+            return new EditorPartCollection(base.CreateEditorParts(), editors);
+        }
+        public string _typeazmmon { set; get; }
+        public ExportToExcelView()
+        {
+        }
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            InitializeControl();
+        }
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            try
+            {
+                
+                
+                if (!Page.IsPostBack)
+                {
+                    if(String.IsNullOrEmpty(_typeazmmon))
+                    {
+                        SPWeb newWeb = Microsoft.SharePoint.SPContext.Current.Web;
+                        {
+                            SPListCollection spLCol = newWeb.Lists;
+                            DrdLists.Items.Add(new ListItem { Value = "", Text = "--انتخاب نمایید--" });
+                            foreach (SPList oList in spLCol)
+                            {
+                                bool userPrmission = oList.DoesUserHavePermissions(newWeb.CurrentUser, SPBasePermissions.ViewListItems);
+                        if (userPrmission == true)
+                        {
+                            DrdLists.Items.Add(new ListItem { Value = oList.ID.ToString(), Text = oList.Title });
+                        }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        setshow.Visible = false;
+                        setitems(_typeazmmon);
+                    }
+
+                }
+            }
+            catch (Exception)
+            {
+            } 
+        }
+
+        protected void DrdLists_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            SPWeb currentWeb = SPContext.Current.Web;
+            SPList mSourceList = currentWeb.Lists[new Guid(DrdLists.SelectedValue)];
+            DdrListViews.Items.Clear();
+            DdrListViews.Items.Add(new ListItem { Value = "", Text = "--انتخاب نمایید--" });
+            for (int i = 0; i < mSourceList.Views.Count; i++)
+            {
+                DdrListViews.Items.Add(new ListItem { Value = mSourceList.Views[i].ID.ToString(), Text = mSourceList.Views[i].Title });
+            }
+
+        }
+
+        public void setitems(string guid)
+        {
+            SPWeb currentWeb = SPContext.Current.Web;
+            SPList mSourceList = currentWeb.Lists[new Guid(guid)];
+            DdrListViews.Items.Clear();
+            DdrListViews.Items.Add(new ListItem { Value = "", Text = "--انتخاب نمایید--" });
+            for (int i = 0; i < mSourceList.Views.Count; i++)
+            {
+                DdrListViews.Items.Add(new ListItem { Value = mSourceList.Views[i].ID.ToString(), Text = mSourceList.Views[i].Title });
+            }
+        }
+
+        public static string changedate(DateTime thisDate)
+        {
+            System.Globalization.PersianCalendar pr = new System.Globalization.PersianCalendar();
+            string pyear = pr.GetYear(thisDate).ToString() + "/" + pr.GetMonth(thisDate).ToString("00") + "/" + pr.GetDayOfMonth(thisDate).ToString("00");
+            return pyear;
+        }
+
+        protected void DdrListViews_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Literal1.Text = Literal2.Text = LBody.Text = lheader1.Text = lheader2.Text = "";
+            showbtn.Visible = false;
+            if(DdrListViews.SelectedValue == "")
+            {
+
+            }
+            else
+            {
+                Literal1.Text = " var strViewId = '" + DdrListViews.SelectedValue + "';";
+                Literal1.Text += "var mListName = '" + DrdLists.SelectedValue + "';";
+
+            SPWeb currentWeb = SPContext.Current.Web;
+         SPList mSourceList = string.IsNullOrEmpty(_typeazmmon) ? currentWeb.Lists[new Guid(DrdLists.SelectedValue)] :
+                currentWeb.Lists[new Guid(_typeazmmon)];
+            SPView mView = mSourceList.GetView(new Guid(DdrListViews.SelectedValue));
+            SPViewFieldCollection ViewFields = mView.ViewFields;
+
+            List<ConditionHolder> lstcon = new List<ConditionHolder>();
+
+            foreach (string field in ViewFields)
+            {
+
+                string colStaticName = mSourceList.Fields.GetField(field).Title;
+                string colInternalName = mSourceList.Fields.GetFieldByInternalName(field).StaticName;
+                        try
+                        {
+                            lheader2.Text += "<th class=\"ms-vh\" nowrap=\"nowrap\">" + System.Web.HttpUtility.HtmlEncode(colStaticName) + "</th>";
+                            lheader1.Text += "<th class=\"ms-vh\" nowrap=\"nowrap\">" + System.Web.HttpUtility.HtmlEncode(colStaticName) + "</th>";
+                            SPField field1 = mSourceList.Fields[colStaticName];
+                            SPFieldType fieldType = field1.Type;
+
+                            lstcon.Add(new ConditionHolder() 
+                            {
+                                typeName = fieldType.ToString(), StaticName = colInternalName
+                            });
+                        }
+                        catch (Exception ex)
+                        {
+                        }
+
+            }
+
+            SPListItemCollection ListData = mSourceList.GetItems(mView);
+
+            foreach (SPListItem ListItem in ListData)
+            {
+                 LBody.Text += "<tr class='hoveritem'>";
+                 Literal2.Text += "<tr class='hoveritem'>";
+                for (int i = 0; i < lstcon.Count; i++)
+                {
+                    if ("User" == lstcon[i].typeName || "Lookup" == lstcon[i].typeName)
+                    {
+                            Literal2.Text += "<td class='vs-Title'>" + System.Web.HttpUtility.HtmlEncode(ListItem[lstcon[i].StaticName] != null ? new SPFieldLookupValue(ListItem[lstcon[i].StaticName].ToString()).LookupValue : "") + "</td>";
+                            LBody.Text += "<td class='vs-Title'>" + System.Web.HttpUtility.HtmlEncode(ListItem[lstcon[i].StaticName] != null ? new SPFieldLookupValue(ListItem[lstcon[i].StaticName].ToString()).LookupValue : "") + "</td>";
+                       
+                    }
+                    else
+                    {
+                        if("DateTime" == lstcon[i].typeName)
+                        {
+                            Literal2.Text += "<td class='vs-Title'>" + (ListItem[lstcon[i].StaticName] != null ? changedate(Convert.ToDateTime(ListItem[lstcon[i].StaticName].ToString())) : "") + "</td>";
+                            LBody.Text += "<td class='vs-Title'>" + (ListItem[lstcon[i].StaticName] != null ? changedate(Convert.ToDateTime(ListItem[lstcon[i].StaticName].ToString())) : "") + "</td>";
+                        
+                        }
+                        else
+                        {
+                            Literal2.Text += "<td class='vs-Title'>" + System.Web.HttpUtility.HtmlEncode(ListItem[lstcon[i].StaticName] != null ? ListItem[lstcon[i].StaticName].ToString() : "") + "</td>";
+                            LBody.Text += "<td class='vs-Title'>" + System.Web.HttpUtility.HtmlEncode(ListItem[lstcon[i].StaticName] != null ? ListItem[lstcon[i].StaticName].ToString() : "") + "</td>";
+                        
+                        }
+                    }
+                }
+                LBody.Text += "</tr>";
+                Literal2.Text += "</tr>";
+            }
+                showbtn.Visible = true;
+            }
+           
+
+        }
+
+
+        [Serializable]
+        public class ConditionHolder
+        {
+            public string typeName { set; get; }
+            public string StaticName { set; get; }
+        }
+    }
+}
