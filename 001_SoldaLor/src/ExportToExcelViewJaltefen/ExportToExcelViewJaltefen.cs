@@ -63,7 +63,7 @@ namespace SoldaLor.ExportToExcelViewJaltefen
         /// <summary>
         /// This property save the selected ListID in Dropdown list
         /// </summary>
-
+        [Personalizable(PersonalizationScope.Shared)]
         public string _typeazmmon
         {
             get;set;

@@ -26,6 +26,7 @@ namespace SoldaLor.ExportToExcelView
 
             return new EditorPartCollection(base.CreateEditorParts(), editors);
         }
+        [Personalizable(PersonalizationScope.Shared)]
         public string _typeazmmon { set; get; }
         public ExportToExcelView()
         {

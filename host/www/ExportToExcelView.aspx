@@ -1,0 +1,5 @@
+<%@ Page MasterPageFile="~/Site.master" %>
+<%@ Register TagPrefix="SoldaLor" Namespace="SoldaLor.ExportToExcelView" Assembly="SoldaLor" %>
+<asp:Content ContentPlaceHolderID="Main" runat="server">
+    <WebPartPages:WebPartZone ID="Zone" runat="server"><SoldaLor:ExportToExcelView ID="g_1" runat="server" /></WebPartPages:WebPartZone>
+</asp:Content>
