@@ -19,3 +19,13 @@ namespace Microsoft.SharePoint.WebControls
     {
     }
 }
+
+namespace Microsoft.SharePoint.Administration
+{
+    /// <summary>
+    /// SharePoint's farm; nothing of it is used
+    /// </summary>
+    public class SPFarm
+    {
+    }
+}

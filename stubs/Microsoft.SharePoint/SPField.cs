@@ -96,6 +96,12 @@ namespace Microsoft.SharePoint
             this.LookupValue = separator < 0 ? fieldValue : fieldValue.Substring(separator + 2);
         }
 
+        public SPFieldLookupValue(int lookupId, string lookupValue)
+        {
+            this.LookupId = lookupId;
+            this.LookupValue = lookupValue;
+        }
+
         public int LookupId { get; private set; }
 
         public string LookupValue { get; private set; }

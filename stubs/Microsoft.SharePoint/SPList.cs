@@ -1,5 +1,5 @@
 // Stand-in for SharePoint's lists and views (SPListCollection, SPList, SPView): SharePoint can't be had here.
-// A list holds its fields, views and items in memory, as the site file gives them.
+// A list holds its fields, views and items in memory, as the site file gives them, and a library its files.
 namespace Microsoft.SharePoint
 {
     using System;
@@ -65,6 +65,8 @@ namespace Microsoft.SharePoint
         /// </summary>
         private int[] viewers;
 
+        private int lastId;
+
         public Guid ID { get; private set; }
 
         public string Title { get; private set; }
@@ -72,6 +74,11 @@ namespace Microsoft.SharePoint
         public SPFieldCollection Fields { get; private set; }
 
         public SPViewCollection Views { get; private set; }
+
+        /// <summary>
+        /// The list's address in its site, as "Lists/Name" or a library's "Name"
+        /// </summary>
+        internal string Url { get; private set; }
 
         public bool DoesUserHavePermissions(SPUser user, SPBasePermissions permissions)
         {
@@ -97,6 +104,65 @@ namespace Microsoft.SharePoint
             return new SPListItemCollection(this.items);
         }
 
+        /// <summary>
+        /// The items that a CAML query's Where/Eq matches; all of them where it has none
+        /// </summary>
+        public SPListItemCollection GetItems(SPQuery query)
+        {
+            XElement eq = XElement.Parse("<Query>" + query.Query + "</Query>").Descendants("Eq").FirstOrDefault();
+            if (eq == null)
+            {
+                return new SPListItemCollection(this.items);
+            }
+
+            string field = (string)eq.Element("FieldRef").Attribute("Name");
+            string value = (string)eq.Element("Value");
+            return new SPListItemCollection(this.items.Where(i => i[field] != null && i[field].ToString() == value));
+        }
+
+        /// <summary>
+        /// All the items, with the values of all the fields
+        /// </summary>
+        public SPListItemCollection GetItems(params string[] fields)
+        {
+            return new SPListItemCollection(this.items);
+        }
+
+        public SPListItem GetItemById(int id)
+        {
+            SPListItem item = this.items.FirstOrDefault(i => i.ID == id);
+            if (item == null)
+            {
+                throw new ArgumentException("The list has no item with the ID " + id);
+            }
+
+            return item;
+        }
+
+        /// <summary>
+        /// A new item, which joins the list when it is updated
+        /// </summary>
+        public SPListItem AddItem()
+        {
+            return new SPListItem(this, 0, new Dictionary<string, object>());
+        }
+
+        internal int Add(SPListItem item)
+        {
+            this.items.Add(item);
+            return ++this.lastId;
+        }
+
+        internal void Remove(SPListItem item)
+        {
+            this.items.Remove(item);
+        }
+
+        internal SPListItem FindFile(string name)
+        {
+            return this.items.FirstOrDefault(i => string.Equals(i.FileName, name, StringComparison.OrdinalIgnoreCase));
+        }
+
         internal static SPList Load(XElement element)
         {
             string viewers = (string)element.Attribute("Viewers");
@@ -104,6 +170,7 @@ namespace Microsoft.SharePoint
             {
                 ID = (Guid)element.Attribute("ID"),
                 Title = (string)element.Attribute("Title"),
+                Url = (string)element.Attribute("Url"),
                 viewers = viewers == null ? null : viewers.Split(' ').Select(int.Parse).ToArray(),
                 Fields = new SPFieldCollection(element.Elements("Field").Select(f => new SPField((string)f.Attribute("Name"), (string)f.Attribute("Title"), (SPFieldType)Enum.Parse(typeof(SPFieldType), (string)f.Attribute("Type"))))),
                 Views = new SPViewCollection(element.Elements("View").Select(v => new SPView((Guid)v.Attribute("ID"), (string)v.Attribute("Title"), ((string)v.Attribute("Fields")).Split(' ')))),
@@ -111,10 +178,19 @@ namespace Microsoft.SharePoint
             foreach (XElement item in element.Elements("Item"))
             {
                 list.items.Add(new SPListItem(list, (int)item.Attribute("ID"), item.Attributes().Where(a => a.Name != "ID").ToDictionary(a => a.Name.LocalName, a => (object)a.Value)));
+                list.lastId = Math.Max(list.lastId, (int)item.Attribute("ID"));
             }
 
             return list;
         }
+    }
+
+    /// <summary>
+    /// A CAML query of a list's items
+    /// </summary>
+    public class SPQuery
+    {
+        public string Query { get; set; }
     }
 
     /// <summary>

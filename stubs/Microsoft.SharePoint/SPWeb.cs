@@ -1,9 +1,10 @@
-// Stand-in for SharePoint's site objects (SPContext, SPWeb, SPUser): SharePoint can't be had here.
+// Stand-in for SharePoint's site objects (SPContext, SPSite, SPWeb, SPUser): SharePoint can't be had here.
 // One site, loaded from ~/App_Data/Site.xml of the web application and kept in memory while it runs.
 namespace Microsoft.SharePoint
 {
     using System;
     using System.Collections.Generic;
+    using System.IO;
     using System.Linq;
     using System.Web;
     using System.Web.Hosting;
@@ -28,6 +29,43 @@ namespace Microsoft.SharePoint
     }
 
     /// <summary>
+    /// The site collection, opened by its ID
+    /// </summary>
+    public class SPSite
+    {
+        private readonly SPWeb web;
+
+        internal SPSite(Guid id, SPWeb web)
+        {
+            this.ID = id;
+            this.web = web;
+        }
+
+        public SPSite(Guid id)
+        {
+            this.web = SPContext.Current.Web;
+            if (this.web.Site.ID != id)
+            {
+                throw new FileNotFoundException("No site has the ID " + id);
+            }
+
+            this.ID = id;
+        }
+
+        public Guid ID { get; private set; }
+
+        public SPWeb OpenWeb(Guid id)
+        {
+            if (this.web.ID != id)
+            {
+                throw new FileNotFoundException("No web has the ID " + id);
+            }
+
+            return this.web;
+        }
+    }
+
+    /// <summary>
     /// The site with its lists and users
     /// </summary>
     public class SPWeb
@@ -36,9 +74,15 @@ namespace Microsoft.SharePoint
         {
         }
 
+        public Guid ID { get; private set; }
+
+        public SPSite Site { get; private set; }
+
         public SPListCollection Lists { get; private set; }
 
         public SPUser CurrentUser { get; private set; }
+
+        public bool AllowUnsafeUpdates { get; set; }
 
         /// <summary>
         /// The address that the current request came to
@@ -48,6 +92,47 @@ namespace Microsoft.SharePoint
             get { return HttpContext.Current.Request.Url.GetLeftPart(UriPartial.Authority) + HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/'); }
         }
 
+        public SPFolderCollection Folders
+        {
+            get { return new SPFolderCollection(this); }
+        }
+
+        /// <summary>
+        /// The list at a site address
+        /// </summary>
+        public SPList GetList(string url)
+        {
+            string relative = this.Relative(url);
+            SPList list = this.Lists.FirstOrDefault(l => string.Equals(l.Url, relative, StringComparison.OrdinalIgnoreCase));
+            if (list == null)
+            {
+                throw new FileNotFoundException("No list at " + url);
+            }
+
+            return list;
+        }
+
+        /// <summary>
+        /// The file of a library at a site address
+        /// </summary>
+        public SPFile GetFile(string url)
+        {
+            string relative = this.Relative(url);
+            int slash = relative.LastIndexOf('/');
+            SPListItem item = this.GetList(relative.Substring(0, Math.Max(slash, 0))).FindFile(relative.Substring(slash + 1));
+            if (item == null)
+            {
+                throw new FileNotFoundException("No file at " + url);
+            }
+
+            return new SPFile(item);
+        }
+
+        private string Relative(string url)
+        {
+            return (url.StartsWith(this.Url, StringComparison.OrdinalIgnoreCase) ? url.Substring(this.Url.Length) : url).Trim('/');
+        }
+
         /// <summary>
         /// Reads a site file: its users, and its lists with their fields, views and items
         /// </summary>
@@ -55,7 +140,10 @@ namespace Microsoft.SharePoint
         {
             XElement site = XDocument.Load(path).Root;
             Dictionary<int, SPUser> users = site.Elements("User").Select(u => new SPUser((int)u.Attribute("ID"), (string)u.Attribute("Name"))).ToDictionary(u => u.ID);
-            return new SPWeb { CurrentUser = users[(int)site.Attribute("CurrentUser")], Lists = new SPListCollection(site.Elements("List").Select(l => SPList.Load(l))) };
+            SPWeb web = new SPWeb { ID = (Guid)site.Attribute("WebID"), CurrentUser = users[(int)site.Attribute("CurrentUser")] };
+            web.Site = new SPSite((Guid)site.Attribute("ID"), web);
+            web.Lists = new SPListCollection(site.Elements("List").Select(l => SPList.Load(l)));
+            return web;
         }
     }
 
@@ -73,5 +161,18 @@ namespace Microsoft.SharePoint
         public int ID { get; private set; }
 
         public string Name { get; private set; }
+    }
+
+    /// <summary>
+    /// Runs code as the system account; the stand-in has one account, so it runs the code as it is
+    /// </summary>
+    public static class SPSecurity
+    {
+        public delegate void CodeToRunElevated();
+
+        public static void RunWithElevatedPrivileges(CodeToRunElevated secureCode)
+        {
+            secureCode();
+        }
     }
 }

@@ -48,6 +48,33 @@ namespace Enterprise.Tests
         /// </summary>
         public SitePage Choose(string name, string value)
         {
+            Dictionary<string, string> form = this.Form();
+            form[Part + name] = value;
+            form["__EVENTTARGET"] = Part + name;
+            form["__EVENTARGUMENT"] = string.Empty;
+            return this.Post(new FormUrlEncodedContent(form));
+        }
+
+        /// <summary>
+        /// Submits the form with a file in a file field of the web part
+        /// </summary>
+        public SitePage Submit(string name, string fileName, byte[] content)
+        {
+            MultipartFormDataContent form = new MultipartFormDataContent();
+            foreach (KeyValuePair<string, string> field in this.Form())
+            {
+                form.Add(new StringContent(field.Value), field.Key);
+            }
+
+            form.Add(new ByteArrayContent(content), Part + name, fileName);
+            return this.Post(form);
+        }
+
+        /// <summary>
+        /// What the browser posts of the form: the hidden fields and the chosen options
+        /// </summary>
+        private Dictionary<string, string> Form()
+        {
             Dictionary<string, string> form = new Dictionary<string, string>();
             foreach (Match hidden in Regex.Matches(this.Html, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
             {
@@ -64,10 +91,12 @@ namespace Enterprise.Tests
                 }
             }
 
-            form[Part + name] = value;
-            form["__EVENTTARGET"] = Part + name;
-            form["__EVENTARGUMENT"] = string.Empty;
-            HttpResponseMessage response = this.client.PostAsync(this.url, new FormUrlEncodedContent(form)).Result;
+            return form;
+        }
+
+        private SitePage Post(HttpContent form)
+        {
+            HttpResponseMessage response = this.client.PostAsync(this.url, form).Result;
             response.EnsureSuccessStatusCode();
             return new SitePage(this.client, this.url, response.Content.ReadAsStringAsync().Result);
         }

@@ -14,6 +14,11 @@ namespace Enterprise.Tests
 
         private const string UnitsAllItems = "ff0249a6-5ca9-44a0-9d73-6c74f918e5d9";
 
+        /// <summary>
+        /// The lists that the current user may view, under the placeholder
+        /// </summary>
+        private static readonly string[] Lists = { "--انتخاب نمایید--", "واحدها", "پروژه ها", "ImportBExcel", "گزارش بودجه" };
+
         private readonly SiteFixture site;
 
         public SoldaLorTests(SiteFixture site)
@@ -35,7 +40,7 @@ namespace Enterprise.Tests
         public void ExportToExcelViewShowsTheChosenViewsItemsForExport()
         {
             SitePage page = SitePage.Open(this.site.Client, "ExportToExcelView.aspx");
-            Assert.Equal(new[] { "--انتخاب نمایید--", "واحدها", "پروژه ها" }, page.Options("DrdLists"));
+            Assert.Equal(Lists, page.Options("DrdLists"));
 
             page = page.Choose("DrdLists", Units);
             Assert.Equal(new[] { "--انتخاب نمایید--", "همه موارد", "خلاصه" }, page.Options("DdrListViews"));
@@ -78,7 +83,7 @@ namespace Enterprise.Tests
             SitePage page = SitePage.Open(this.site.Client, url);
             if (!url.Contains("Saved"))
             {
-                Assert.Equal(new[] { "--انتخاب نمایید--", "واحدها", "پروژه ها" }, page.Options("DrdLists"));
+                Assert.Equal(Lists, page.Options("DrdLists"));
                 page = page.Choose("DrdLists", Units);
             }
 
