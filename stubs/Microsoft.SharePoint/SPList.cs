@@ -117,7 +117,7 @@ namespace Microsoft.SharePoint
 
             string field = (string)eq.Element("FieldRef").Attribute("Name");
             string value = (string)eq.Element("Value");
-            return new SPListItemCollection(this.items.Where(i => i[field] != null && i[field].ToString() == value));
+            return new SPListItemCollection(this.items.Where(i => i[field]?.ToString() == value));
         }
 
         /// <summary>

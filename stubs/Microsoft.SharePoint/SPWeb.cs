@@ -130,7 +130,8 @@ namespace Microsoft.SharePoint
 
         private string Relative(string url)
         {
-            return (url.StartsWith(this.Url, StringComparison.OrdinalIgnoreCase) ? url.Substring(this.Url.Length) : url).Trim('/');
+            string site = this.Url;
+            return (url.StartsWith(site, StringComparison.OrdinalIgnoreCase) ? url.Substring(site.Length) : url).Trim('/');
         }
 
         /// <summary>
