@@ -62,17 +62,23 @@ namespace Enterprise.Tests
 
             page = page.Choose("DdrListViews", UnitsAllItems);
             Assert.Equal(3, Rows(page, "dataTable1").Length);
+            Assert.Contains("var mListName = '" + Units + "';", page.Html);
         }
 
-        [Fact]
-        public void ThePlaceholderViewShowsNoTableAndNoButton()
+        [Theory]
+        [InlineData("ExportToExcelView.aspx")]
+        [InlineData("ExportToExcelViewJaltefen.aspx")]
+        public void ThePlaceholdersShowNoTableNoButtonAndNoViews(string url)
         {
-            SitePage page = SitePage.Open(this.site.Client, "ExportToExcelView.aspx").Choose("DrdLists", Units).Choose("DdrListViews", UnitsAllItems);
+            SitePage page = SitePage.Open(this.site.Client, url).Choose("DrdLists", Units).Choose("DdrListViews", UnitsAllItems);
 
             page = page.Choose("DdrListViews", string.Empty);
             Assert.Empty(Rows(page, "example"));
             Assert.Empty(Rows(page, "dataTable1"));
             Assert.DoesNotContain("showbtn", page.Html);
+
+            page = page.Choose("DrdLists", string.Empty);
+            Assert.Equal(new[] { "--انتخاب نمایید--" }, page.Options("DdrListViews"));
         }
 
         [Theory]

@@ -213,13 +213,13 @@ namespace SoldaLor.ExportToExcelViewJaltefen
         protected void DrdLists_SelectedIndexChanged(object sender, EventArgs e)
         {
             SPWeb oWebsite = SPContext.Current.Web;
-            SPList oList = oWebsite.Lists[new Guid(DrdLists.SelectedValue)];
+            SPList oList = DrdLists.SelectedValue == "" ? null : oWebsite.Lists[new Guid(DrdLists.SelectedValue)];
 
 
 
             DdrListViews.Items.Clear();
             DdrListViews.Items.Add(new ListItem() { Value = "", Text = "--انتخاب نمایید--" });
-            for (int i = 0; i < (oList.Views).Count; i++)
+            for (int i = 0; oList != null && i < (oList.Views).Count; i++)
             {
                 DdrListViews.Items.Add(new ListItem() { Value = oList.Views[i].ID.ToString(), Text = oList.Views[i].Title });
             }

@@ -78,10 +78,10 @@ namespace SoldaLor.ExportToExcelView
         protected void DrdLists_SelectedIndexChanged(object sender, EventArgs e)
         {
             SPWeb currentWeb = SPContext.Current.Web;
-            SPList mSourceList = currentWeb.Lists[new Guid(DrdLists.SelectedValue)];
+            SPList mSourceList = DrdLists.SelectedValue == "" ? null : currentWeb.Lists[new Guid(DrdLists.SelectedValue)];
             DdrListViews.Items.Clear();
             DdrListViews.Items.Add(new ListItem { Value = "", Text = "--انتخاب نمایید--" });
-            for (int i = 0; i < mSourceList.Views.Count; i++)
+            for (int i = 0; mSourceList != null && i < mSourceList.Views.Count; i++)
             {
                 DdrListViews.Items.Add(new ListItem { Value = mSourceList.Views[i].ID.ToString(), Text = mSourceList.Views[i].Title });
             }
@@ -118,7 +118,7 @@ namespace SoldaLor.ExportToExcelView
             else
             {
                 Literal1.Text = " var strViewId = '" + DdrListViews.SelectedValue + "';";
-                Literal1.Text += "var mListName = '" + DrdLists.SelectedValue + "';";
+                Literal1.Text += "var mListName = '" + (string.IsNullOrEmpty(_typeazmmon) ? DrdLists.SelectedValue : _typeazmmon) + "';";
 
             SPWeb currentWeb = SPContext.Current.Web;
          SPList mSourceList = string.IsNullOrEmpty(_typeazmmon) ? currentWeb.Lists[new Guid(DrdLists.SelectedValue)] :
