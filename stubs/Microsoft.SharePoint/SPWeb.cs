@@ -31,7 +31,7 @@ namespace Microsoft.SharePoint
     /// <summary>
     /// The site collection, opened by its ID
     /// </summary>
-    public class SPSite
+    public class SPSite : IDisposable
     {
         private readonly SPWeb web;
 
@@ -62,6 +62,13 @@ namespace Microsoft.SharePoint
             }
 
             return this.web;
+        }
+
+        /// <summary>
+        /// Nothing to release: the site is held in memory
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 

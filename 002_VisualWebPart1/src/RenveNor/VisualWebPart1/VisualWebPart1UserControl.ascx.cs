@@ -108,6 +108,7 @@ namespace RenveNor.VisualWebPart1
                 catch { }
             }
 
+            EleWeb.Site.Dispose();
 
 
             return retValue;
@@ -118,7 +119,7 @@ namespace RenveNor.VisualWebPart1
             int size = FileUpload1.PostedFile.ContentLength;//  بدست آوردن سایز فایلی که آپلود میشود
 
             #region حداکثر سایز فایل قابل آپلود
-            if (size > 1084188)
+            if (size > maxFileSize * 1024 * 1024)
             {
                 _LAx.Text = "سایز فایل بیشتر از " + maxFileSize + " MB می باشد.";
             }
@@ -132,6 +133,7 @@ namespace RenveNor.VisualWebPart1
                 bool flg = false;
                 for (int i = 0; i < 2; i++)
                 {
+                    if (strCountry != Str[i]) continue;
                     flg = true;
 
                     SPWeb EleWeb = SPContext.Current.Web;
@@ -238,6 +240,7 @@ namespace RenveNor.VisualWebPart1
                 {
                 }
 
+                EleWeb.Site.Dispose();
             }
             catch (Exception ex)
             {
@@ -261,7 +264,7 @@ namespace RenveNor.VisualWebPart1
         public static string GetCellValue(SpreadsheetDocument document, Cell cell)
         {
             SharedStringTablePart stringTablePart = document.WorkbookPart.SharedStringTablePart;
-            string value = cell.CellValue.InnerXml;
+            string value = cell.CellValue.InnerText;
             if (cell.DataType != null && cell.DataType.Value == CellValues.SharedString)
             {
                 return stringTablePart.SharedStringTable.ChildElements[Int32.Parse(value)].InnerText;
@@ -312,7 +315,7 @@ namespace RenveNor.VisualWebPart1
                         foreach (Sheet s in myDoc.WorkbookPart.Workbook.Descendants<Sheet>())
                         {
                             recordCount = "7";
-                            if (s.Name.HasValue)
+                            if (s.Name.HasValue && string.Equals(s.Name.Value, SheetName, StringComparison.OrdinalIgnoreCase))
                             {
                                 recordCount = "8";
                                 WorksheetPart part = myDoc.WorkbookPart.GetPartById(s.Id) as WorksheetPart;
@@ -366,14 +369,14 @@ namespace RenveNor.VisualWebPart1
                                                 {
                                                     recordCount = "15";
                                                     spitem[fildname[i]] = GetCellValue(myDoc, row.Descendants<Cell>().ElementAt(i));
-                                                    result += "<td>" + GetCellValue(myDoc, row.Descendants<Cell>().ElementAt(i)) + "</td>";
+                                                    result += "<td>" + HttpUtility.HtmlEncode(GetCellValue(myDoc, row.Descendants<Cell>().ElementAt(i))) + "</td>";
                                                 }
 
                                             }
                                             catch
                                             {
                                                 spitem[fildname[i]] = (i == 1) ? TitleCod : "";
-                                                result += "<td>" + ((i == 1) ? TitleCod : "") + "</td>";
+                                                result += "<td>" + HttpUtility.HtmlEncode((i == 1) ? TitleCod : "") + "</td>";
                                             }
                                             recordCount = "16";
                                         }
