@@ -4,7 +4,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.WebControls;
 using System.Collections.Generic;
 using SoldaLor.ExportToExcelView.Code;
 using System.Web.UI.HtmlControls;

@@ -1,7 +1,6 @@
 namespace SoldaLor.ExportToExcelViewJaltefen
 {
     using Microsoft.SharePoint;
-    using Microsoft.SharePoint.Utilities;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

@@ -14,8 +14,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Text;
 
-using Microsoft.SharePoint.Administration;
-using RenveNor.VisualWebPart1;
 
 
 namespace RenveNor.VisualWebPart1
