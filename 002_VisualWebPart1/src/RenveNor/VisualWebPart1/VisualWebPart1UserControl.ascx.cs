@@ -60,31 +60,28 @@ namespace RenveNor.VisualWebPart1
 
             SPWeb EleWeb = GetElevatedWeb(SPContext.Current.Web);
 
-            string lp = "";
+            string tempPath = "";
             string fn = inputFile2.FileName;
             if (fn != "")
             {
                 // ایجاد یک شماره صفحه برای فایل مشخص الکترونیکی
-                string uName = EleWeb.CurrentUser.Name;
-
                 System.DateTime nowTime = System.DateTime.Now;
                 string fileName = (fn.ToLower().Contains(".xlsx"))
                     ? NoFile + nowTime.Hour + nowTime.Second + nowTime.Minute + CodeDaftar + fn.Substring(fn.Length - 5, 5)
                     : NoFile + nowTime.Hour + nowTime.Second + nowTime.Minute + CodeDaftar + fn.Substring(fn.Length - 4, 4);
 
-                lp = GlobalConstants.TempFolder + fileName;
+                tempPath = GlobalConstants.TempFolder + fileName;
 
-                inputFile2.PostedFile.SaveAs(lp);
-                lp = GlobalConstants.TempFolder + fileName;
+                inputFile2.PostedFile.SaveAs(tempPath);
 
-                if (!System.IO.File.Exists(lp))
-                    throw new FileNotFoundException("File not found.", lp);
+                if (!System.IO.File.Exists(tempPath))
+                    throw new FileNotFoundException("File not found.", tempPath);
 
                 // Get a reference to the folder
                 SPFolder myLibrary = EleWeb.Folders[documentLibraryName];
                 bool replaceExistingFiles = true;
 
-                FileStream fileStream = File.OpenRead(lp);
+                FileStream fileStream = File.OpenRead(tempPath);
                 SPFile spfile = myLibrary.Files.Add(fileName, fileStream, replaceExistingFiles);
                 fileStream.Close();
 
@@ -111,28 +108,25 @@ namespace RenveNor.VisualWebPart1
 
             return retValue;
         }
-        public string FileSize(FileUpload FileUpload1, int maxFileSize, string NameFile, Literal _LAx, string documentLibraryName, string isnew)
+        public string FileSize(FileUpload FileUpload1, int maxFileSize, string NameFile, Literal messageLiteral, string documentLibraryName, string isnew)
         {
-            string result = "";
             int size = FileUpload1.PostedFile.ContentLength;//  بدست آوردن سایز فایلی که آپلود میشود
 
             #region حداکثر سایز فایل قابل آپلود
             if (size > maxFileSize * 1024 * 1024)
             {
-                _LAx.Text = "سایز فایل بیشتر از " + maxFileSize + " MB می باشد.";
+                messageLiteral.Text = "سایز فایل بیشتر از " + maxFileSize + " MB می باشد.";
             }
             #endregion
             else
             {
                 string fileName = FileUpload1.FileName;
-                string strCountry = Path.GetExtension(fileName);
-                strCountry = strCountry.ToLower();
-                string[] Str = new string[2] { ".xls", ".xlsx" };
-                bool flg = false;
-                for (int i = 0; i < 2; i++)
+                string fileExtension = Path.GetExtension(fileName);
+                fileExtension = fileExtension.ToLower();
+                string[] excelExtensions = new string[2] { ".xls", ".xlsx" };
+                for (int i = 0; i < excelExtensions.Length; i++)
                 {
-                    if (strCountry != Str[i]) continue;
-                    flg = true;
+                    if (fileExtension != excelExtensions[i]) continue;
 
                     SPWeb EleWeb = SPContext.Current.Web;
                     Random random = new Random();
@@ -172,13 +166,13 @@ namespace RenveNor.VisualWebPart1
 
                         if (isnew != "0")
                         {
-                            _LAx.Text = "<div ><a href='" + EleWeb.Url + "/" + item.Url + "' target='_blank'>دانلود فایل</a><div>";
+                            messageLiteral.Text = "<div ><a href='" + EleWeb.Url + "/" + item.Url + "' target='_blank'>دانلود فایل</a><div>";
 
                             Literal1.Text = EleWeb.Url + "/" + item.Url;
                         }
                         else
                         {
-                            _LAx.Text = "<div ><a href='" + EleWeb.Url + "/" + item.Url + "' target='_blank'>دانلود فایل</a><div>";
+                            messageLiteral.Text = "<div ><a href='" + EleWeb.Url + "/" + item.Url + "' target='_blank'>دانلود فایل</a><div>";
                             Literal1.Text = EleWeb.Url + "/" + item.Url;
                         }
 
@@ -202,12 +196,12 @@ namespace RenveNor.VisualWebPart1
 
                 if (IsPostBack)
                 {
-                    string RandomNumber = GetRandomPassword(3);
+                    string randomLetters = GetRandomPassword(3);
                     if (FAx.PostedFile != null)
                     {
                         if (FAx.PostedFile.FileName.Length > 0)
                         {
-                            string isSwift = FileSize(FAx, 2, "FAx" + RandomNumber, LFAx, "ImportBExcel", HiddenField1.Value).ToString();
+                            FileSize(FAx, 2, "FAx" + randomLetters, LFAx, "ImportBExcel", HiddenField1.Value);
 
                         }
                     }
@@ -216,22 +210,22 @@ namespace RenveNor.VisualWebPart1
 
 
                 SPWeb EleWeb = GetElevatedWeb(SPContext.Current.Web);
-                SPList ListSerial = EleWeb.GetList(EleWeb.Url + "/Lists/BudjetLIstReport/");
+                SPList reportList = EleWeb.GetList(EleWeb.Url + "/Lists/BudjetLIstReport/");
 
                 try
                 {
                     if (!string.IsNullOrEmpty(Literal1.Text))
                     {
-                        Literal2.Text = FetchSheet(Literal1.Text, "Sheet1", ListSerial, EleWeb);
+                        Literal2.Text = FetchSheet(Literal1.Text, "Sheet1", reportList, EleWeb);
 
-                        List<SPListItem> oldItems = ListSerial.GetItems(new string[0]).Cast<SPListItem>().ToList();
+                        List<SPListItem> oldItems = reportList.GetItems(new string[0]).Cast<SPListItem>().ToList();
                         for (int i = 0; i < oldItems.Count; i++)
                         {
                             oldItems[i].Delete();
                         }
 
                         if (!string.IsNullOrEmpty(Literal1.Text))
-                            Literal2.Text = FetchSheet(Literal1.Text, "Sheet1", ListSerial, EleWeb);
+                            Literal2.Text = FetchSheet(Literal1.Text, "Sheet1", reportList, EleWeb);
                     }
                 }
                 catch
@@ -275,17 +269,16 @@ namespace RenveNor.VisualWebPart1
         public static string FetchSheet(string ExcelFilePath, string SheetName, SPList olist, SPWeb oweb)
         {
 
-            string recordCount = "0";
-            string[] fildname = new[] { "Title", "Title", "Type", "Title0", "moavenat", "modiriat", "edare", "hazinemosavab", "sarmayemosavab", "masrafhazinieh", "masrafsarmayeh" };
+            string step = "0";
+            string[] fieldNames = new[] { "Title", "Title", "Type", "Title0", "moavenat", "modiriat", "edare", "hazinemosavab", "sarmayemosavab", "masrafhazinieh", "masrafsarmayeh" };
             SPListItem spitem = null;
-            recordCount = "1";
+            step = "1";
             string result = "";
 
 
             try
             {
-                string returnvalue = string.Empty;
-                recordCount = "2";
+                step = "2";
                 SPFile fileInfo = null;
 
                 SPSecurity.RunWithElevatedPrivileges(delegate ()
@@ -296,49 +289,47 @@ namespace RenveNor.VisualWebPart1
                 }
                    );
                 // اگر نبود ارور میداد
-                recordCount = "3";
+                step = "3";
                 result += "<table width='100%'>";
 
 
-                SPQuery myquery = null;
                 SPListItemCollection myResults = null;
                 using (Stream stream = fileInfo.OpenBinaryStream())
                 {
-                    recordCount = "4";
+                    step = "4";
                     using (SpreadsheetDocument myDoc = SpreadsheetDocument.Open(stream, false))
                     {
-                        recordCount = "5";
+                        step = "5";
                         Workbook workbook = myDoc.WorkbookPart.Workbook;
-                        recordCount = "6";
-                        foreach (Sheet s in myDoc.WorkbookPart.Workbook.Descendants<Sheet>())
+                        step = "6";
+                        foreach (Sheet s in workbook.Descendants<Sheet>())
                         {
-                            recordCount = "7";
+                            step = "7";
                             if (s.Name.HasValue && string.Equals(s.Name.Value, SheetName, StringComparison.OrdinalIgnoreCase))
                             {
-                                recordCount = "8";
+                                step = "8";
                                 WorksheetPart part = myDoc.WorkbookPart.GetPartById(s.Id) as WorksheetPart;
-                                recordCount = "9";
+                                step = "9";
                                 if (part == null)
                                 {
                                     continue;
                                 }
                                 else
                                 {
-                                    recordCount = "102";
+                                    step = "102";
 
                                 }
 
                                 var rows = part.Worksheet.Descendants<Row>();
-                                recordCount = "10";
-                                int roowcount = 0;
-                                string namem = "";
-                                recordCount = "11";
-                                string TitleCod = "";
+                                step = "10";
+                                int rowIndex = 0;
+                                step = "11";
+                                string titleCode = "";
 
                                 foreach (Row row in rows)
                                 {
-                                    recordCount = "12";
-                                    if (roowcount != 0)
+                                    step = "12";
+                                    if (rowIndex != 0)
                                     {
 
                                         result += "<tr>";
@@ -346,43 +337,43 @@ namespace RenveNor.VisualWebPart1
                                        SPQuery mySpQ = new SPQuery();
                                         try
                                         {
-                                            TitleCod = (!string.IsNullOrEmpty(GetCellValue(myDoc, row.Descendants<Cell>().ElementAt(1)))) ? GetCellValue(myDoc, row.Descendants<Cell>().ElementAt(1)) : GetRandomString(4);
+                                            titleCode = (!string.IsNullOrEmpty(GetCellValue(myDoc, row.Descendants<Cell>().ElementAt(1)))) ? GetCellValue(myDoc, row.Descendants<Cell>().ElementAt(1)) : GetRandomString(4);
                                         }
-                                        catch { TitleCod = GetRandomString(4); }
+                                        catch { titleCode = GetRandomString(4); }
 
 
                                         mySpQ.Query = "<Where><Eq><FieldRef Name=\"Title\"/>" +
-                                                                                 "<Value Type=\"Text\">" + System.Security.SecurityElement.Escape(TitleCod) + "</Value></Eq></Where>";
+                                                                                 "<Value Type=\"Text\">" + System.Security.SecurityElement.Escape(titleCode) + "</Value></Eq></Where>";
 
                                         myResults = olist.GetItems(mySpQ);
                                         spitem = (myResults.Count == 0) ? olist.AddItem() : olist.GetItemById(myResults[0].ID);
 
-                                        recordCount = "13";
+                                        step = "13";
                                         for (int i = 0; i < row.Descendants<Cell>().Count(); i++)
                                         {
-                                            recordCount = "14";
+                                            step = "14";
                                             try
                                             {
                                                 if (i != 0)
                                                 {
-                                                    recordCount = "15";
-                                                    spitem[fildname[i]] = GetCellValue(myDoc, row.Descendants<Cell>().ElementAt(i));
+                                                    step = "15";
+                                                    spitem[fieldNames[i]] = GetCellValue(myDoc, row.Descendants<Cell>().ElementAt(i));
                                                     result += "<td>" + HttpUtility.HtmlEncode(GetCellValue(myDoc, row.Descendants<Cell>().ElementAt(i))) + "</td>";
                                                 }
 
                                             }
                                             catch
                                             {
-                                                spitem[fildname[i]] = (i == 1) ? TitleCod : "";
-                                                result += "<td>" + HttpUtility.HtmlEncode((i == 1) ? TitleCod : "") + "</td>";
+                                                spitem[fieldNames[i]] = (i == 1) ? titleCode : "";
+                                                result += "<td>" + HttpUtility.HtmlEncode((i == 1) ? titleCode : "") + "</td>";
                                             }
-                                            recordCount = "16";
+                                            step = "16";
                                         }
                                         spitem.Update();
 
                                         result += "</tr>";
                                     }
-                                    roowcount++;
+                                    rowIndex++;
                                 }
 
                             }
@@ -390,12 +381,12 @@ namespace RenveNor.VisualWebPart1
                     }
                 }
                 result += "</table>";
-                recordCount = "17";
+                step = "17";
 
             }
             catch (Exception ee)
             {
-                result += "-------------Erroritem:" + ee.Message + "Eroornumbr: " + recordCount;
+                result += "-------------Erroritem:" + ee.Message + "Eroornumbr: " + step;
             }
 
             return result;
