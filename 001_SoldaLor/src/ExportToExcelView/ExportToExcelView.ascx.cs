@@ -47,14 +47,14 @@ namespace SoldaLor.ExportToExcelView
                 {
                     if(String.IsNullOrEmpty(_typeazmmon))
                     {
-                        SPWeb newWeb = Microsoft.SharePoint.SPContext.Current.Web;
+                        SPWeb currentWeb = SPContext.Current.Web;
                         {
-                            SPListCollection spLCol = newWeb.Lists;
+                            SPListCollection allLists = currentWeb.Lists;
                             DrdLists.Items.Add(new ListItem { Value = "", Text = "--انتخاب نمایید--" });
-                            foreach (SPList oList in spLCol)
+                            foreach (SPList oList in allLists)
                             {
-                                bool userPrmission = oList.DoesUserHavePermissions(newWeb.CurrentUser, SPBasePermissions.ViewListItems);
-                        if (userPrmission == true)
+                                bool userPermission = oList.DoesUserHavePermissions(currentWeb.CurrentUser, SPBasePermissions.ViewListItems);
+                        if (userPermission)
                         {
                             DrdLists.Items.Add(new ListItem { Value = oList.ID.ToString(), Text = oList.Title });
                         }
@@ -102,8 +102,8 @@ namespace SoldaLor.ExportToExcelView
         public static string changedate(DateTime thisDate)
         {
             System.Globalization.PersianCalendar pr = new System.Globalization.PersianCalendar();
-            string pyear = pr.GetYear(thisDate).ToString() + "/" + pr.GetMonth(thisDate).ToString("00") + "/" + pr.GetDayOfMonth(thisDate).ToString("00");
-            return pyear;
+            string persianDate = pr.GetYear(thisDate).ToString() + "/" + pr.GetMonth(thisDate).ToString("00") + "/" + pr.GetDayOfMonth(thisDate).ToString("00");
+            return persianDate;
         }
 
         protected void DdrListViews_SelectedIndexChanged(object sender, EventArgs e)
@@ -125,21 +125,21 @@ namespace SoldaLor.ExportToExcelView
             SPView mView = mSourceList.GetView(new Guid(DdrListViews.SelectedValue));
             SPViewFieldCollection ViewFields = mView.ViewFields;
 
-            List<ConditionHolder> lstcon = new List<ConditionHolder>();
+            List<ConditionHolder> columns = new List<ConditionHolder>();
 
             foreach (string field in ViewFields)
             {
 
-                string colStaticName = mSourceList.Fields.GetField(field).Title;
+                string colTitle = mSourceList.Fields.GetField(field).Title;
                 string colInternalName = mSourceList.Fields.GetFieldByInternalName(field).StaticName;
                         try
                         {
-                            lheader2.Text += "<th class=\"ms-vh\" nowrap=\"nowrap\">" + System.Web.HttpUtility.HtmlEncode(colStaticName) + "</th>";
-                            lheader1.Text += "<th class=\"ms-vh\" nowrap=\"nowrap\">" + System.Web.HttpUtility.HtmlEncode(colStaticName) + "</th>";
-                            SPField field1 = mSourceList.Fields[colStaticName];
+                            lheader2.Text += "<th class=\"ms-vh\" nowrap=\"nowrap\">" + System.Web.HttpUtility.HtmlEncode(colTitle) + "</th>";
+                            lheader1.Text += "<th class=\"ms-vh\" nowrap=\"nowrap\">" + System.Web.HttpUtility.HtmlEncode(colTitle) + "</th>";
+                            SPField field1 = mSourceList.Fields[colTitle];
                             SPFieldType fieldType = field1.Type;
 
-                            lstcon.Add(new ConditionHolder() 
+                            columns.Add(new ConditionHolder() 
                             {
                                 typeName = fieldType.ToString(), StaticName = colInternalName
                             });
@@ -152,30 +152,30 @@ namespace SoldaLor.ExportToExcelView
 
             SPListItemCollection ListData = mSourceList.GetItems(mView);
 
-            foreach (SPListItem ListItem in ListData)
+            foreach (SPListItem item in ListData)
             {
                  LBody.Text += "<tr class='hoveritem'>";
                  Literal2.Text += "<tr class='hoveritem'>";
-                for (int i = 0; i < lstcon.Count; i++)
+                for (int i = 0; i < columns.Count; i++)
                 {
-                    if ("User" == lstcon[i].typeName || "Lookup" == lstcon[i].typeName)
+                    if ("User" == columns[i].typeName || "Lookup" == columns[i].typeName)
                     {
-                            Literal2.Text += "<td class='vs-Title'>" + System.Web.HttpUtility.HtmlEncode(ListItem[lstcon[i].StaticName] != null ? new SPFieldLookupValue(ListItem[lstcon[i].StaticName].ToString()).LookupValue : "") + "</td>";
-                            LBody.Text += "<td class='vs-Title'>" + System.Web.HttpUtility.HtmlEncode(ListItem[lstcon[i].StaticName] != null ? new SPFieldLookupValue(ListItem[lstcon[i].StaticName].ToString()).LookupValue : "") + "</td>";
+                            Literal2.Text += "<td class='vs-Title'>" + System.Web.HttpUtility.HtmlEncode(item[columns[i].StaticName] != null ? new SPFieldLookupValue(item[columns[i].StaticName].ToString()).LookupValue : "") + "</td>";
+                            LBody.Text += "<td class='vs-Title'>" + System.Web.HttpUtility.HtmlEncode(item[columns[i].StaticName] != null ? new SPFieldLookupValue(item[columns[i].StaticName].ToString()).LookupValue : "") + "</td>";
                        
                     }
                     else
                     {
-                        if("DateTime" == lstcon[i].typeName)
+                        if("DateTime" == columns[i].typeName)
                         {
-                            Literal2.Text += "<td class='vs-Title'>" + (ListItem[lstcon[i].StaticName] != null ? changedate(Convert.ToDateTime(ListItem[lstcon[i].StaticName].ToString())) : "") + "</td>";
-                            LBody.Text += "<td class='vs-Title'>" + (ListItem[lstcon[i].StaticName] != null ? changedate(Convert.ToDateTime(ListItem[lstcon[i].StaticName].ToString())) : "") + "</td>";
+                            Literal2.Text += "<td class='vs-Title'>" + (item[columns[i].StaticName] != null ? changedate(Convert.ToDateTime(item[columns[i].StaticName].ToString())) : "") + "</td>";
+                            LBody.Text += "<td class='vs-Title'>" + (item[columns[i].StaticName] != null ? changedate(Convert.ToDateTime(item[columns[i].StaticName].ToString())) : "") + "</td>";
                         
                         }
                         else
                         {
-                            Literal2.Text += "<td class='vs-Title'>" + System.Web.HttpUtility.HtmlEncode(ListItem[lstcon[i].StaticName] != null ? ListItem[lstcon[i].StaticName].ToString() : "") + "</td>";
-                            LBody.Text += "<td class='vs-Title'>" + System.Web.HttpUtility.HtmlEncode(ListItem[lstcon[i].StaticName] != null ? ListItem[lstcon[i].StaticName].ToString() : "") + "</td>";
+                            Literal2.Text += "<td class='vs-Title'>" + System.Web.HttpUtility.HtmlEncode(item[columns[i].StaticName] != null ? item[columns[i].StaticName].ToString() : "") + "</td>";
+                            LBody.Text += "<td class='vs-Title'>" + System.Web.HttpUtility.HtmlEncode(item[columns[i].StaticName] != null ? item[columns[i].StaticName].ToString() : "") + "</td>";
                         
                         }
                     }

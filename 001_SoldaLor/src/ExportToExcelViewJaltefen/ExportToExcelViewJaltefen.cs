@@ -177,8 +177,8 @@ namespace SoldaLor.ExportToExcelViewJaltefen
                         DrdLists.Items.Add(new ListItem() { Value = "", Text = "--انتخاب نمایید--" });
                         foreach (SPList oList in allLists)
                         {
-                            var f = oList.DoesUserHavePermissions(oWebsite.CurrentUser, SPBasePermissions.ViewListItems);
-                            if (f)
+                            bool canView = oList.DoesUserHavePermissions(oWebsite.CurrentUser, SPBasePermissions.ViewListItems);
+                            if (canView)
                             {
 
                                 DrdLists.Items.Add(new ListItem() { Value = oList.ID.ToString(), Text = oList.Title });
@@ -218,7 +218,7 @@ namespace SoldaLor.ExportToExcelViewJaltefen
 
             DdrListViews.Items.Clear();
             DdrListViews.Items.Add(new ListItem() { Value = "", Text = "--انتخاب نمایید--" });
-            for (int i = 0; oList != null && i < (oList.Views).Count; i++)
+            for (int i = 0; oList != null && i < oList.Views.Count; i++)
             {
                 DdrListViews.Items.Add(new ListItem() { Value = oList.Views[i].ID.ToString(), Text = oList.Views[i].Title });
             }
@@ -237,7 +237,7 @@ namespace SoldaLor.ExportToExcelViewJaltefen
             DdrListViews.Items.Clear();
 
             DdrListViews.Items.Add(new ListItem() { Value = "", Text = "--انتخاب نمایید--" });
-            for (int i = 0; i < (oList.Views).Count; i++)
+            for (int i = 0; i < oList.Views.Count; i++)
             {
                 DdrListViews.Items.Add(new ListItem() { Value = oList.Views[i].ID.ToString(), Text = oList.Views[i].Title });
             }
